@@ -20,7 +20,7 @@ public class GrenadeThrow : MonoBehaviour {
 	}
 
 	private void pickup(PickupParams pickupParam){
-		if(pickupParam.pickupType == Pickup.PickUps.GRENADE)
+		if(pickupParam.pickupType == PickupType.Grenade)
 		{
 			amount += pickupParam.amount;
 			updateText();

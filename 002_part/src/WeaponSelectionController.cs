@@ -147,9 +147,8 @@ public class WeaponSelectionController : MonoBehaviour {
 	void tryToBuy(){
 		switch (currentWeapon) {
 		case 1:
-			// A strict comparison means cash exactly equal to the cost cannot buy, e.g. 500 cash
-			// will not buy a 500 gun.
-			if( playerCash > WeaponSpecs.revolver.cost ){
+			// Cash equal to the cost is enough, e.g. 500 cash buys a 500 gun.
+			if( playerCash >= WeaponSpecs.revolver.cost ){
 				// Only PlayerPrefs is debited here, and playerCash is left to count down in
 				// Update.
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.revolver.cost);
@@ -157,43 +156,43 @@ public class WeaponSelectionController : MonoBehaviour {
 			}
 			break;
 		case 2:
-			if( playerCash > WeaponSpecs.pistol.cost ){
+			if( playerCash >= WeaponSpecs.pistol.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.pistol.cost);
 				PlayerPrefs.SetString ("weapon2","unlocked");
 			}
 			break;
 		case 3:
-			if( playerCash > WeaponSpecs.oldMachineGun.cost ){
+			if( playerCash >= WeaponSpecs.oldMachineGun.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.oldMachineGun.cost);
 				PlayerPrefs.SetString ("weapon3","unlocked");
 			}
 			break;
 		case 4:
-			if( playerCash > WeaponSpecs.assaultRifle.cost ){
+			if( playerCash >= WeaponSpecs.assaultRifle.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.assaultRifle.cost);
 				PlayerPrefs.SetString ("weapon4","unlocked");
 			}
 			break;
 		case 5:
-			if( playerCash > WeaponSpecs.shotgun.cost ){
+			if( playerCash >= WeaponSpecs.shotgun.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.shotgun.cost);
 				PlayerPrefs.SetString ("weapon5","unlocked");
 			}
 			break;
 		case 6:
-			if( playerCash > WeaponSpecs.ak47.cost ){
+			if( playerCash >= WeaponSpecs.ak47.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.ak47.cost);
 				PlayerPrefs.SetString ("weapon6","unlocked");
 			}
 			break;
 		case 7:
-			if( playerCash > WeaponSpecs.skorpian.cost ){
+			if( playerCash >= WeaponSpecs.skorpian.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.skorpian.cost);
 				PlayerPrefs.SetString ("weapon7","unlocked");
 			}
 			break;
 		case 8:
-			if( playerCash > WeaponSpecs.ump45.cost ){
+			if( playerCash >= WeaponSpecs.ump45.cost ){
 				PlayerPrefs.SetInt("playerCash",playerCash - WeaponSpecs.ump45.cost);
 				PlayerPrefs.SetString ("weapon8","unlocked");
 			}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelSelectionController : MonoBehaviour {
+
+	[HideInInspector]
+	public static string SELECTED_LEVEL = "selectedLevel";
+}
