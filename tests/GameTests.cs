@@ -313,7 +313,7 @@ public class GameTests {
 		XP xp = find ("Player").GetComponent<XP> ();
 		frames (1);
 		Time.timeScale = 0;
-		foreach ((float streak, int multiplier, Sprite sprite) in new[] { (15f, 2, xp.x2), (25f, 3, xp.x3), (26f, 4, xp.x4), (5f, 4, xp.x4), (0f, 1, xp.x1), (20f, 3, xp.x3) }) {
+		foreach ((float streak, int multiplier, Sprite sprite) in new[] { (15f, 2, xp.x2), (5f, 2, xp.x2), (25f, 3, xp.x3), (26f, 4, xp.x4), (0f, 1, xp.x1), (20f, 3, xp.x3) }) {
 			xp.streakSeconds = streak;
 			frames (1);
 			Assert.Equal (multiplier, XP.multiplier);
@@ -339,8 +339,8 @@ public class GameTests {
 		thrower.createGrenade ();
 		Assert.Equal ("4", text ("Grenades"));
 		GameObject grenade = GameObject.FindGameObjectWithTag ("Grenade");
-		frames (1);
 		near (player.transform.position, grenade.transform.position);
+		Assert.True (grenade.rigidbody.constraints.HasFlag (RigidbodyConstraints.FreezePosition));
 		thrower.throwGrenade ();
 		frames (1);
 		near (player.transform.position + player.transform.forward * 300 * 0.1f, grenade.transform.position);
