@@ -153,15 +153,9 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy (Object obj) {
-			if (obj is Component c) {
-				c.destroyed = true;
-				c.gameObject.components.Remove (c);
-			} else if (obj is GameObject go) {
-				go.transform.parent = null;
-				foreach (Transform child in go.transform.children.ToArray ()) Destroy (child.gameObject);
-				go.inScene = false;
-				Engine.objects.Remove (go);
-			}
+			Component c = (Component)obj;
+			c.destroyed = true;
+			c.gameObject.components.Remove (c);
 		}
 	}
 
@@ -227,11 +221,7 @@ namespace UnityEngine {
 
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
 
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
-
 		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
-
-		public void SendMessage (string methodName, object value) { gameObject.SendMessage (methodName, value); }
 
 		public void BroadcastMessage (string methodName, SendMessageOptions options) {
 			Engine.Send (gameObject, methodName, null, options, true);
@@ -349,7 +339,6 @@ namespace UnityEngine {
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
-		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (Dot (this, this)); } }
 		public Vector3 normalized { get { return this / magnitude; } }
