@@ -116,15 +116,9 @@ namespace UnityEngine {
 
 		public static Object Instantiate (Object original) {
 			GameObject source = (GameObject)original;
-			Dictionary<Object, Object> clones = new Dictionary<Object, Object> ();
-			GameObject copy = Clone (source, clones);
+			GameObject copy = Clone (source);
 			copy.name += "(Clone)";
 			copy.transform.position = source.transform.position;
-			// References inside the cloned hierarchy point at the clones, as in Unity.
-			foreach (Component c in clones.Values.OfType<Component> ())
-				for (Type type = c.GetType (); type.Namespace != "UnityEngine"; type = type.BaseType)
-					foreach (FieldInfo field in type.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (field.GetValue (c) is Object o && clones.TryGetValue (o, out Object clone)) field.SetValue (c, clone);
 			return copy;
 		}
 
@@ -134,18 +128,13 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		static GameObject Clone (GameObject source, Dictionary<Object, Object> clones) {
+		static GameObject Clone (GameObject source) {
 			GameObject copy = new GameObject (source.name) { tag = source.tag };
 			copy.activeSelf = source.activeSelf;
-			copy.components.Clear ();
-			foreach (Component c in source.components) {
-				clones[c] = c.Copy (copy);
-				copy.components.Add ((Component)clones[c]);
-			}
-			copy.transform = (Transform)clones[source.transform];
-			clones[source] = copy;
+			copy.components = source.components.Select (c => c.Copy (copy)).ToList ();
+			copy.transform = (Transform)copy.components[source.components.IndexOf (source.transform)];
 			foreach (Transform child in source.transform.children) {
-				Transform childCopy = Clone (child.gameObject, clones).transform;
+				Transform childCopy = Clone (child.gameObject).transform;
 				childCopy.parentTransform = copy.transform;
 				copy.transform.children.Add (childCopy);
 			}
