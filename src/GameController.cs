@@ -20,10 +20,10 @@ public class GameController : MonoBehaviour
 	public Text xpEarnedText;
 	public Text survivalTimeText;
 	public Text cashEarnedText;
-	private int zombiesKilled1; 
-	private int xpEarned1;
-	private int survivalTime1;
-	private int cashEarned1;	
+	private int zombiesKilledShown; 
+	private int xpEarnedShown;
+	private int survivalTimeShown;
+	private int cashEarnedShown;	
 	private bool updateResults;
 			
 	// Use this for initialization
@@ -134,27 +134,27 @@ public class GameController : MonoBehaviour
 		} else {
 
 			// Each counter rises by one per frame, so 120 xp takes 120 frames to reach its total.
-			if(zombiesKilled1 < XP.zombiesKilled)
+			if(zombiesKilledShown < XP.zombiesKilled)
 			{
-				zombiesKilled1++;
-				zombiesKilledText.text = zombiesKilled1.ToString();	
+				zombiesKilledShown++;
+				zombiesKilledText.text = zombiesKilledShown.ToString();	
 			}
 			//display xp
-			if(xpEarned1 < XP.xp){
-				xpEarned1++;
-				xpEarnedText.text = xpEarned1.ToString();
+			if(xpEarnedShown < XP.xp){
+				xpEarnedShown++;
+				xpEarnedText.text = xpEarnedShown.ToString();
 			}
 			//display survival time
-			if(survivalTime1 < time){
-				survivalTime1++;
-				int minutes = survivalTime1 / 60;
-				int seconds = survivalTime1 % 60;
+			if(survivalTimeShown < time){
+				survivalTimeShown++;
+				int minutes = survivalTimeShown / 60;
+				int seconds = survivalTimeShown % 60;
 				survivalTimeText.text = string.Format("{0:00} : {1:00}",minutes, seconds);
 			}
 			//display cash earned
-			if(cashEarned1 < XP.cashEarned){
-				cashEarned1++;
-				cashEarnedText.text = cashEarned1.ToString();
+			if(cashEarnedShown < XP.cashEarned){
+				cashEarnedShown++;
+				cashEarnedText.text = cashEarnedShown.ToString();
 			}
 		}
 	}
