@@ -129,8 +129,6 @@ public class GameController : MonoBehaviour
 		// included.
 		if(!updateResults){
 			time += Time.deltaTime;
-			int minutes = (int)time / 60;
-			int seconds = (int)time % 60;
 		} else {
 
 			// Each counter rises by one per frame, so 120 xp takes 120 frames to reach its total.
