@@ -9,9 +9,9 @@ public class AccurateLob : MonoBehaviour {
 	public void Update()
 	{
 		var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit wallHIt = new RaycastHit();
+		RaycastHit wallHit;
         // A miss within 100 units leaves the marker at its last hit.
-        if (Physics.Raycast(ray.origin, ray.direction, out wallHIt, 100)) target.position = wallHIt.point;
+        if (Physics.Raycast(ray.origin, ray.direction, out wallHit, 100)) target.position = wallHit.point;
 		if (Input.GetMouseButtonDown(0))
 		{
 			GameObject bombInstance = (GameObject)Instantiate(bomb);
